@@ -1,0 +1,9 @@
+namespace Utility
+{
+    public enum ErrorSeverity
+    {
+        Success,
+        Warning,
+        Danger
+    }
+}
