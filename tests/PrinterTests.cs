@@ -1,4 +1,5 @@
 using Assets.scripts.Print;
+using Example;
 using Models.TicketPost_Request;
 using SelectionSceneResponse;
 using Static;
@@ -7,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -32,14 +32,9 @@ namespace Tests
             Static_PrinterVariable.HasError = false;
             ZPlayerPrefs.SetString(Static_FixedVariable.key_PrinterAddress, "");
             Console.SetOut(paper);
-            GameObject scene = new GameObject();
-            popup = scene.AddComponent<popupScript>();
-            popup.txtMessage = new Text { enabled = false };
-            popup.Success = new Color(0, 1, 0);
-            popup.Warning = new Color(1, 0.5f, 0);
-            popup.Danger = new Color(1, 0, 0);
-            printer = scene.AddComponent<PrintHandler>();
-            printer.popupMsg = popup;
+            GameScene scene = new GameScene();
+            popup = scene.Popup;
+            printer = scene.PrintHandler;
             FrameLoop.Start();
         }
 

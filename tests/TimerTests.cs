@@ -1,5 +1,6 @@
 using Assets.scripts.Games;
 using Assets.scripts.Timer;
+using Example;
 using SelectionSceneResponse;
 using Static;
 using System;
@@ -8,7 +9,6 @@ using System.IO;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
@@ -16,9 +16,6 @@ namespace Tests
     public class TimerTests
     {
         static readonly DateTime Now = new DateTime(2026, 12, 13, 19, 59, 40);
-        static readonly Color Red = new Color(1, 0, 0);
-        static readonly Color Green = new Color(0, 1, 0);
-        static readonly Color Orange = new Color(1, 0.5f, 0);
         readonly StringWriter output = new StringWriter();
         readonly List<string> phases = new List<string>();
         readonly HealthBar bar;
@@ -30,24 +27,10 @@ namespace Tests
             Static_RuntimeVariable.Retailer_Data = new RetailerData { Code = "R1001", Balance = 100 };
             Static_RuntimeVariable.Draw_Data = new DrawData { GameID = 42 };
             Static_SettingsVariable.LastBetBeforeDrawTime = 10;
-            GameObject scene = new GameObject();
-            GameEventHandler events = scene.AddComponent<GameEventHandler>();
+            GameScene scene = new GameScene();
             foreach (EventInfo phase in typeof(GameEventHandler).GetEvents())
-                phase.AddEventHandler(events, (Action)(() => phases.Add(phase.Name)));
-            bar = scene.AddComponent<HealthBar>();
-            bar.EventCompleteListener = events;
-            bar.txtRetailerName = new Text();
-            bar.txtDrawTime = new Text();
-            bar.txtRetailerBalance = new Text();
-            bar.txtTimeLeft = new Text();
-            bar.txtCurrentTime = new Text();
-            bar.txtGameId = new Text();
-            bar.txtVersionInfo = new Text();
-            bar.ClipPlaceBet = new AudioClip { name = "PlaceBet" };
-            bar.ClipLastChance = new AudioClip { name = "LastChance" };
-            bar.ClipNoMore = new AudioClip { name = "NoMore" };
-            foreach ((string field, Color color) in new[] { ("Red", Red), ("Green", Green), ("Orange", Orange) })
-                typeof(HealthBar).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bar, color);
+                phase.AddEventHandler(scene.GameEventHandler, (Action)(() => phases.Add(phase.Name)));
+            bar = scene.HealthBar;
         }
 
         [Fact]
@@ -88,11 +71,11 @@ namespace Tests
             bar.StartTimer(Now.AddSeconds(20), Now);
 
             FrameLoop.Run(5);
-            Assert.Equal(Orange, bar.txtTimeLeft.color);
+            Assert.Equal(GameScene.Orange, bar.txtTimeLeft.color);
             Assert.Equal("00:15", bar.txtTimeLeft.text);
             Assert.True(bar.txtTimeLeft.enabled);
             FrameLoop.Run(10);
-            Assert.Equal(Red, bar.txtTimeLeft.color);
+            Assert.Equal(GameScene.Red, bar.txtTimeLeft.color);
             FrameLoop.Run(20);
             Assert.False(bar.txtTimeLeft.enabled);
             Assert.Equal(onePass, phases);
