@@ -78,7 +78,10 @@ namespace com.example.hoinprinterlib
         {
             DeviceSet devices = new DeviceSet();
             foreach (string pair in (Environment.GetEnvironmentVariable("PAIRED_PRINTERS") ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
-                devices.Add(new BluetoothDevice(pair.Split('=')[0], pair.Split('=')[1]));
+            {
+                string[] device = pair.Split('=', 2);
+                devices.Add(new BluetoothDevice(device[0], device[1]));
+            }
             return devices;
         }
 
