@@ -183,13 +183,13 @@ namespace Assets.scripts.Timer
             // The text is rebuilt about once a second rather than every frame.
             if (_frameTimer >1)
             {
-                txtTimeLeft.text = SecongToMinSec(_TimeLeft - 1);
+                txtTimeLeft.text = SecondsToMinSec(_TimeLeft - 1);
                 _frameTimer = 0;
             }
 
         }
 
-        private string SecongToMinSec(float seconds)
+        private string SecondsToMinSec(float seconds)
         {
             // Convert.ToInt32 rounds to nearest; 89.6 shows as 01:30. Minutes are not capped at
             // 59, so 3725 s shows as 62:05.
