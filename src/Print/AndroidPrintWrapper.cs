@@ -217,7 +217,7 @@ namespace Assets.scripts.Print
         }
         #endregion 
 
-        #region Properies
+        #region Properties
         /// <summary>
         /// Reading this property creates a new library object when none exists, so it is never null
         /// after a get, but that object skips the getInstance set-up done in Init.
