@@ -22,7 +22,7 @@ namespace Assets.scripts.Print
         private void Start()
         {
             androidPrintWrapper = new AndroidPrintWrapper();
-            androidPrintWrapper.Init(new Action<int>(onState), new Action<int>(onError), new Action<PrinterEvent>(onEvent));
+            androidPrintWrapper.Init(onState, onError, onEvent);
           
         }
 
@@ -72,7 +72,7 @@ namespace Assets.scripts.Print
             // connect to the new printer.
             androidPrintWrapper.SavePrinterAddress(printerAddress, printerName);
             androidPrintWrapper.Destroy();
-            androidPrintWrapper.Init(new Action<int>(onState), new Action<int>(onError), new Action<PrinterEvent>(onEvent));
+            androidPrintWrapper.Init(onState, onError, onEvent);
             androidPrintWrapper.ConnectPrinter();
         }
 
