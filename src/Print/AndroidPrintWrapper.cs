@@ -212,7 +212,7 @@ namespace Assets.scripts.Print
                 return;
             // Connection is not tried after an error until something clears HasError.
             if (!Static_PrinterVariable.HasError)
-                MAndroidJavaObject?.Call("connect", new object[] { printerAddress });
+                MAndroidJavaObject?.Call("connect", printerAddress);
 
         }
         #endregion 
